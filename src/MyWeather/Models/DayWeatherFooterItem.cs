@@ -63,7 +63,7 @@ public static class DayWeatherDataExt
         {
             Id = "Moon",
             Icon = data.GetMoonPhaseIcon(),
-            Value = data.MoonPhase?.ToString()
+            Value = data.GetMoonPhaseDisplay()
         };
     }
 }

@@ -11,7 +11,11 @@ namespace MyWeather.Services;
 
 public sealed class VisualCrossingWeatherService : WeatherServiceBase
 {
-    private const string BaseUri = "https://weather.visualcrossing.com/VisualCrossingWebServices/rest/services/timeline";
+    /// <summary>
+    /// Scheme, host and port of the timeline web API; the path stays the provider's.
+    /// </summary>
+    public string BaseAddress { get; set; } = "https://weather.visualcrossing.com";
+    private string BaseUri => $"{BaseAddress}/VisualCrossingWebServices/rest/services/timeline";
     private const string ApiKey = "YOUR_API_KEY";
 
     /// <summary>

@@ -292,7 +292,7 @@ public static class WeatherDataExt
     public static string? GetFeelsLike(this DayWeatherData weatherData, bool useFahrenheit)
     {
         weatherData.GetMinMaxTemperature(useFahrenheit, out var max, out var min);
-        var feelsLike = GetTemperature(weatherData.Temperature, useFahrenheit);
+        var feelsLike = GetTemperature(weatherData.FeelsLike, useFahrenheit);
         return $"{max:N0}{Degree}/{min:N0}{Degree} Feels like {feelsLike:N0}{Degree}";
     }
 
