@@ -55,10 +55,10 @@ static Hour Hour(int seed, DateTime date, int hour, double mean, double dayCloud
 {
     var key = date.DayOfYear * 24 + hour;
     var cloud = Math.Clamp(dayCloud * 0.7 + Noise(seed, key) * 30 + 10 * Math.Sin((hour + seed % 7) / 3.0), 0, 100);
-    var precipprob = Math.Round(Math.Clamp((cloud - 60) * 2.5, 0, 100));
+    var precipprob = Math.Round(Math.Clamp((cloud - 70) * 3, 0, 100));
     // Warmest mid-afternoon, coolest before dawn; clouds damp the swing.
     var temp = Math.Round(mean + 10 * (1 - cloud / 200) * Math.Cos(2 * Math.PI * (hour - 15) / 24), 1);
-    var humidity = Math.Round(Math.Clamp(45 + cloud * 0.4 + (15 - Math.Abs(hour - 15)) * -0.8, 20, 100), 1);
+    var humidity = Math.Round(Math.Clamp(35 + cloud * 0.5 + Math.Abs(hour - 15) * 1.2, 20, 100), 1);
     var windspeed = Math.Round(4 + Noise(seed, key + 5) * 12 + cloud / 10, 1);
     var isDay = hour >= sunrise.TotalHours && hour < sunset.TotalHours;
     var sun = isDay ? Math.Sin(Math.PI * (hour - sunrise.TotalHours) / (sunset - sunrise).TotalHours) : 0;
@@ -73,11 +73,11 @@ static Hour Hour(int seed, DateTime date, int hour, double mean, double dayCloud
 static string Icon(double cloud, double precipprob, double temp, double windspeed, double humidity, bool isDay)
 {
     var part = isDay ? "day" : "night";
-    if (precipprob >= 50) return temp <= 32 ? "snow" : cloud > 90 ? "rain" : $"showers-{part}";
+    if (precipprob >= 50) return temp <= 32 ? "snow" : cloud > 95 ? "rain" : $"showers-{part}";
     if (humidity > 90) return "fog";
-    if (cloud > 80) return "cloudy";
+    if (cloud > 70) return "cloudy";
     if (windspeed > 22) return "wind";
-    return cloud > 40 ? $"partly-cloudy-{part}" : $"clear-{part}";
+    return cloud > 35 ? $"partly-cloudy-{part}" : $"clear-{part}";
 }
 
 static string Conditions(string icon) => icon.Split('-')[0] switch
