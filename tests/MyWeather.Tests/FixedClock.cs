@@ -3,9 +3,9 @@ using MyWeather.Services;
 namespace MyWeather.Tests;
 
 /// <summary>
-/// A clock that the test sets.
+/// A clock fixed at the time the test gives.
 /// </summary>
 public sealed class FixedClock(DateTime now) : IDateTimeProvider
 {
-    public DateTime Now { get; set; } = now;
+    public DateTime Now => now;
 }
