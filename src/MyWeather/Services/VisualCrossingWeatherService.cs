@@ -28,9 +28,9 @@ public sealed class VisualCrossingWeatherService : WeatherServiceBase
 
     protected override async Task<WeatherData?> GetWeatherDataAsyncImpl(string location)
     {
-        // The location is inserted into the path unescaped; iconSet selects the icon naming scheme
+        // The location is escaped as one path segment; iconSet selects the icon naming scheme
         // that is stored in Icon.
-        var uri = $"{BaseUri}/{location}?iconSet=icons2&key={ApiKey}";
+        var uri = $"{BaseUri}/{Uri.EscapeDataString(location)}?iconSet=icons2&key={ApiKey}";
         var request = new HttpRequestMessage(HttpMethod.Get, uri);
         var response = await HttpClient.SendAsync(request).ConfigureAwait(false);
 

@@ -318,9 +318,9 @@ public static class WeatherDataExt
         tempMin = weatherData.MinTemperature.HasValue ? Math.Floor(weatherData.MinTemperature.Value) : null;
         if (!useFahrenheit)
         {
-            // When Celsius is wanted, a missing reading becomes 0 instead of staying null.
-            tempMax = tempMax.HasValue ? ToCelsius(tempMax.Value) : 0;
-            tempMin = tempMin.HasValue ? ToCelsius(tempMin.Value) : 0;
+            // When Celsius is wanted, a missing reading stays null, as in Fahrenheit.
+            tempMax = tempMax.HasValue ? ToCelsius(tempMax.Value) : null;
+            tempMin = tempMin.HasValue ? ToCelsius(tempMin.Value) : null;
         }
     }
 }
