@@ -316,11 +316,7 @@ public static class WeatherDataExt
         // Flooring happens before conversion, so 50.9°F is floored to 50 and then becomes 10°C.
         tempMax = weatherData.MaxTemperature.HasValue ? Math.Floor(weatherData.MaxTemperature.Value) : null;
         tempMin = weatherData.MinTemperature.HasValue ? Math.Floor(weatherData.MinTemperature.Value) : null;
-        if (!useFahrenheit)
-        {
-            // When Celsius is wanted, a missing reading stays null, as in Fahrenheit.
-            tempMax = tempMax.HasValue ? ToCelsius(tempMax.Value) : null;
-            tempMin = tempMin.HasValue ? ToCelsius(tempMin.Value) : null;
-        }
+        tempMax = GetTemperature(tempMax, useFahrenheit);
+        tempMin = GetTemperature(tempMin, useFahrenheit);
     }
 }
