@@ -198,6 +198,5 @@ public sealed class VisualCrossingWeatherService : WeatherServiceBase
         to.WindDir = data.winddir;
         to.WindSpeed = data.windspeed;
         to.Pressure = data.pressure;
-        to.Visibility = data.visibility;
     }
 }
