@@ -223,7 +223,7 @@ public static class WeatherDataExt
     {
         var moonPhase = weatherData.MoonPhase;
         // Exact matches pick the four principal phases; every value between them picks the span it
-        // falls in. A value of 0.75 or more, or a missing phase, falls to waning crescent.
+        // falls in. A value above 0.75, or a missing phase, falls to waning crescent.
         return moonPhase switch
         {
             // New moon
@@ -232,8 +232,8 @@ public static class WeatherDataExt
             0.25 => "moon-first-quarter.svg",
             > 0.25 and < 0.5 => "moon-waxing-gibbous.svg",
             0.5 => "moon-full.svg",
-            > 0.5f and < 0.75 => "moon-waning-gibbous.svg",
-            0.75f => "moon-last-quarter.svg",
+            > 0.5 and < 0.75 => "moon-waning-gibbous.svg",
+            0.75 => "moon-last-quarter.svg",
             _ => "moon-waning-crescent.svg"
         };
     }
@@ -249,8 +249,8 @@ public static class WeatherDataExt
             0.25 => "First Quarter",
             > 0.25 and < 0.5 => "Waxing Gibbous",
             0.5 => "Full Moon",
-            > 0.5f and < 0.75 => "Waning Gibbous",
-            0.75f => "Last Quarter",
+            > 0.5 and < 0.75 => "Waning Gibbous",
+            0.75 => "Last Quarter",
             _ => "Waning Crescent"
         };
     }
