@@ -124,8 +124,7 @@ public sealed class VisualCrossingWeatherService : WeatherServiceBase
                 hoursData.Add(value);
             }
 
-            var hour = ToHourlyWeatherData(data.datetime, item);
-            hoursData.Add(hour);
+            hoursData.Add(ToHourlyWeatherData(data.datetime, item));
         }
 
         result.Hours = hoursData;

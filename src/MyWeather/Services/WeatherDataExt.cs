@@ -221,10 +221,9 @@ public static class WeatherDataExt
 
     public static string GetMoonPhaseIcon(this DayWeatherData weatherData)
     {
-        var moonPhase = weatherData.MoonPhase;
         // Exact matches pick the four principal phases; every value between them picks the span it
         // falls in. A value above 0.75, or a missing phase, falls to waning crescent.
-        return moonPhase switch
+        return weatherData.MoonPhase switch
         {
             // New moon
             0 => "moon-new.svg",
@@ -240,8 +239,7 @@ public static class WeatherDataExt
 
     public static string GetMoonPhaseDisplay(this DayWeatherData weatherData)
     {
-        var moonPhase = weatherData.MoonPhase;
-        return moonPhase switch
+        return weatherData.MoonPhase switch
         {
             // New moon
             0 => "New Moon",
